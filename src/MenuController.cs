@@ -217,8 +217,16 @@ public class MenuController : MonoBehaviour
     /// <param name="tracker"></param>
     /// <param name="factor"></param>
     /// <param name="choice"></param>
-    private void CompareWithOtherPlayersAndValidate(int tracker, int factor, int choice)
+    private void CompareWithOtherPlayersAndValidate(ref int tracker, int factor, int choice)
     {
+        // Steps on, wrapping, past every character that another co-op slot holds.
+        int[] others = { pTracker1, pTracker2, pTracker3, pTracker4 };
+        others[choice] = -1;
+        tracker = (tracker + opponents.Length) % opponents.Length;
+        while (System.Array.IndexOf(others, tracker) >= 0)
+        {
+            tracker = (tracker + factor + opponents.Length) % opponents.Length;
+        }
     }
 
     /// <summary>
@@ -229,10 +237,10 @@ public class MenuController : MonoBehaviour
     {
         pTracker1 = pTracker1 + factor;
 
-        CompareWithOtherPlayersAndValidate(pTracker1, factor, 0);
+        CompareWithOtherPlayersAndValidate(ref pTracker1, factor, 0);
 
-        // Wraps the index like ChangeRound; the call above runs before wrapping and receives the
-        // unwrapped value.
+        // Wraps the index like ChangeRound; the call above runs before wrapping, receives the
+        // unwrapped value and leaves it wrapped.
         if (pTracker1 > opponents.Length - 1)
         {
             pTracker1 = 0;
@@ -254,7 +262,7 @@ public class MenuController : MonoBehaviour
     {
         pTracker2 = pTracker2 + factor;
 
-        CompareWithOtherPlayersAndValidate(pTracker2, factor, 1);
+        CompareWithOtherPlayersAndValidate(ref pTracker2, factor, 1);
 
         if (pTracker2 > opponents.Length - 1)
         {
@@ -277,7 +285,7 @@ public class MenuController : MonoBehaviour
     {
         pTracker3 = pTracker3 + factor;
 
-        CompareWithOtherPlayersAndValidate(pTracker3, factor, 2);
+        CompareWithOtherPlayersAndValidate(ref pTracker3, factor, 2);
 
         if (pTracker3 > opponents.Length - 1)
         {
@@ -301,7 +309,7 @@ public class MenuController : MonoBehaviour
     {
         pTracker4 = pTracker4 + factor;
 
-        CompareWithOtherPlayersAndValidate(pTracker4, factor, 3);
+        CompareWithOtherPlayersAndValidate(ref pTracker4, factor, 3);
 
         if (pTracker4 > opponents.Length - 1)
         {

@@ -240,12 +240,14 @@ public class UIController : MonoBehaviour
         double timeStamp = PlayerPrefs.GetFloat("TimeStamp", 1);
         print("Time stamp: " + Time.time + ", Prev timeStamp: " + timeStamp + ", Difference: " + (Time.time - timeStamp));
 
-        // The 30 second window only decides whether the stamp is refreshed and what is logged; the
-        // interstitial below is requested either way.
+        // The interstitial is requested only when more than 30 seconds have passed since the
+        // stored stamp, which is then refreshed.
         if (Time.time - timeStamp > 30)
         {
             print("showing ad after interval of 30 secs");
             PlayerPrefs.SetFloat("TimeStamp", Time.time);
+            if (AdMedManager.Instance)
+                AdMedManager.Instance.ShowInterstitial();
         }
         else
         {
@@ -254,8 +256,6 @@ public class UIController : MonoBehaviour
 
         // Runs after the two second wait, so the round result text is on screen before any ad or
         // the panel appears.
-        if (AdMedManager.Instance)
-            AdMedManager.Instance.ShowInterstitial();
         winLosePanel.SetActive(true);
     }
 
