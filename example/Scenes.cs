@@ -82,7 +82,7 @@ public static class Scenes
         menu.fourPlayer4 = MakePortrait("FourPlayer4", menu.coopPanel);
         menu.roundsText3 = MakeText("RoundsText3", menu.coopPanel);
 
-        menu.quitPanel = MakeText("QuitText", Make("QuitPanel", null, false), "Quit the game?").transform.parent.gameObject;
+        menu.quitPanel = MakeText("QuitText", Make("quitPanel", null, false), "Quit the game?").transform.parent.gameObject;
         menu.tutorialPanel = Make("TutorialPanel", null, false);
         menu.infoPanel = Make("InfoPanel", null, false);
     }
@@ -104,7 +104,7 @@ public static class Scenes
         gc.shootClip = new AudioClip { name = "Shoot" };
         gc.rainEffect = Make("RainEffect", null, false);
         gc.fireEffect = Make("FireEffect", null, false);
-        gc.quitPanel = MakeText("QuitText", Make("QuitPanel", null, false), "Leave the duel?").transform.parent.gameObject;
+        gc.quitPanel = MakeText("QuitText", Make("quitPanel", null, false), "Leave the duel?").transform.parent.gameObject;
         gc.allPlayerAnimatorSkins = skins;
 
         gc.players = new Player[coop ? 4 : 2];
