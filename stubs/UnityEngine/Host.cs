@@ -192,7 +192,6 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None,
         Escape
     }
 
@@ -206,12 +205,7 @@ namespace UnityEngine
 
     public static class Random
     {
-        private static System.Random random = new System.Random();
-
-        public static void InitState(int seed)
-        {
-            random = new System.Random(seed);
-        }
+        private static readonly System.Random random = new System.Random();
 
         /// <summary>Max excluded.</summary>
         public static int Range(int min, int max)
