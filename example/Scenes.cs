@@ -82,7 +82,8 @@ public static class Scenes
         menu.fourPlayer4 = MakePortrait("FourPlayer4", menu.coopPanel);
         menu.roundsText3 = MakeText("RoundsText3", menu.coopPanel);
 
-        menu.quitPanel = MakeText("QuitText", Make("quitPanel", null, false), "Quit the game?").transform.parent.gameObject;
+        menu.quitPanel = Make("quitPanel", null, false);
+        MakeText("QuitText", menu.quitPanel, "Quit the game?");
         menu.tutorialPanel = Make("TutorialPanel", null, false);
         menu.infoPanel = Make("InfoPanel", null, false);
     }
@@ -104,7 +105,8 @@ public static class Scenes
         gc.shootClip = new AudioClip { name = "Shoot" };
         gc.rainEffect = Make("RainEffect", null, false);
         gc.fireEffect = Make("FireEffect", null, false);
-        gc.quitPanel = MakeText("QuitText", Make("quitPanel", null, false), "Leave the duel?").transform.parent.gameObject;
+        gc.quitPanel = Make("quitPanel", null, false);
+        MakeText("QuitText", gc.quitPanel, "Leave the duel?");
         gc.allPlayerAnimatorSkins = skins;
 
         gc.players = new Player[coop ? 4 : 2];

@@ -10,7 +10,7 @@ namespace UnityEngine
     {
         private readonly string className;
 
-        public readonly List<string> calls = new List<string>();
+        private readonly List<string> calls = new List<string>();
 
         public AndroidJavaObject(string className, params object[] args)
         {
