@@ -367,12 +367,13 @@ public class GameController : MonoBehaviour
     {
         if (isCoOpMode)
         {
-            // Co-op updates the team trackers before scoring so that DecideResult sees this shot.
+            // Co-op updates the team trackers and the input count before scoring so that DecideResult
+            // sees this shot.
             CheckForExceptionCase(player);
             
             players[player-1].responseTime = responseTimer;
-            DecideResult(player);
             playerInputs++;
+            DecideResult(player);
             
 
         }
@@ -400,8 +401,8 @@ public class GameController : MonoBehaviour
 
     private void DecideResult(int player)
     {
-        // Set when a co-op end condition already triggered the next round; it stops firedTracker
-        // from counting this shot.
+        // Set when a co-op end condition already ended the round; it stops the later conditions
+        // and firedTracker from counting this shot again.
         bool foolCondition = false;
         if (startRound)
         {
@@ -441,13 +442,14 @@ public class GameController : MonoBehaviour
                 // Two deaths in co-op ends the round at once.
                 if (playerDeathTracker >= 2)
                 {
+                    foolCondition = true;
                     CheckIfMoreRoundsAvailable();
                 }
 
                 // The round is judged once every player has shot, or once half the players have
                 // shot after a death; for example, with 4 players that is 2 inputs after one
                 // death.
-                if (playerInputs >= players.Length || playerDeathTracker >= 1 && playerInputs >= players.Length / 2)
+                if (!foolCondition && (playerInputs >= players.Length || playerDeathTracker >= 1 && playerInputs >= players.Length / 2))
                 {
                     int firedCounter = 0;
                     for (int i = 0; i < players.Length; i++)
@@ -458,26 +460,25 @@ public class GameController : MonoBehaviour
                         }
                     }
 
-                // Several conditions below can be true together, each calling
-                // CheckIfMoreRoundsAvailable, so one shot may reset the round more than once.
+                // Only the first condition that holds ends the round, so one shot ends it once.
                 if (firedCounter >= 3 && firedTracker >= 2 )
                     { foolCondition = true;
                         CheckIfMoreRoundsAvailable();
                     }
 
-                if (firedCounter >= 2 && firedTracker >= 2)
+                else if (firedCounter >= 2 && firedTracker >= 2)
                 {
                     foolCondition=true;
                     CheckIfMoreRoundsAvailable();
                 }
 
-                if (sideATracker == 2 && sideBTracker == 1 && firedTracker == 1 || sideATracker == 1 && sideBTracker == 2 && firedTracker == 1  )
+                else if (sideATracker == 2 && sideBTracker == 1 && firedTracker == 1 || sideATracker == 1 && sideBTracker == 2 && firedTracker == 1  )
                 {
                     foolCondition = true;
                     CheckIfMoreRoundsAvailable();
                 }
 
-                if (sideAFired && sideBFired)
+                else if (sideAFired && sideBFired)
                 {
                     foolCondition = true;
                     CheckIfMoreRoundsAvailable();

@@ -208,9 +208,9 @@ public class UIController : MonoBehaviour
 
                 winnerText.text = "Player 1 wins\n\n" + "Best Response Time:\n" + gc.players[0].bestResponseTime;
 
-                // BestScore is overwritten with this game's best time, not compared with the
-                // stored one, so a slower time replaces a faster one.
-                PlayerPrefs.SetFloat(PrefKeys.BestScore, gc.players[0].bestResponseTime);
+                // BestScore keeps the fastest time; 0 means none is stored yet.
+                if (PlayerPrefs.GetFloat(PrefKeys.BestScore, 0) == 0 || gc.players[0].bestResponseTime < PlayerPrefs.GetFloat(PrefKeys.BestScore))
+                    PlayerPrefs.SetFloat(PrefKeys.BestScore, gc.players[0].bestResponseTime);
                 if (GameObject.Find("Plugin"))
                      GameObject.Find("Plugin").GetComponent<GPGDemo>().OnAddScoreToLeaderBorad((long)(gc.players[0].bestResponseTime * 10000));
             }
@@ -221,7 +221,8 @@ public class UIController : MonoBehaviour
 
                  winnerText.text = "Player 2 wins\n\n" + "Best Response Time:\n" + gc.players[1].bestResponseTime;
 
-                PlayerPrefs.SetFloat(PrefKeys.BestScore, gc.players[1].bestResponseTime);
+                if (PlayerPrefs.GetFloat(PrefKeys.BestScore, 0) == 0 || gc.players[1].bestResponseTime < PlayerPrefs.GetFloat(PrefKeys.BestScore))
+                    PlayerPrefs.SetFloat(PrefKeys.BestScore, gc.players[1].bestResponseTime);
             }
         }
 
@@ -241,8 +242,8 @@ public class UIController : MonoBehaviour
         print("Time stamp: " + Time.time + ", Prev timeStamp: " + timeStamp + ", Difference: " + (Time.time - timeStamp));
 
         // The interstitial is requested only when more than 30 seconds have passed since the
-        // stored stamp, which is then refreshed.
-        if (Time.time - timeStamp > 30)
+        // stored stamp, or the stamp is from an earlier launch; the stamp is then refreshed.
+        if (Time.time - timeStamp > 30 || Time.time < timeStamp)
         {
             print("showing ad after interval of 30 secs");
             PlayerPrefs.SetFloat("TimeStamp", Time.time);

@@ -17,6 +17,14 @@ public class CoopTests
         Play.Do("click Player" + first + " Fire", "click Player" + second + " Fire");
     }
 
+    /// <summary>Players 2 and 3 fire before the bang, then 1 and 4 after it.</summary>
+    private static void RoundWithJumps()
+    {
+        Play.Do("click GameController StartTrigger", "click Player2 Fire", "click Player3 Fire");
+        Play.Until(() => Play.Game.startRound);
+        Play.Do("click Player1 Fire", "click Player4 Fire");
+    }
+
     [Fact]
     public void CoopMatchUsesTheMenuPicksAndTeamAWins()
     {
@@ -98,5 +106,17 @@ public class CoopTests
         Assert.Equal("", UI.winnerText.text);
         Round(2, 4);
         Assert.Equal("Team B Wins\n\nTeam A: 0\nTeam B: 6", UI.winnerText.text);
+    }
+
+    [Fact]
+    public void ARoundEndedByDeathsLeavesNoCountForTheNextAndTheMatchEndsOnce()
+    {
+        Play.Start((PrefKeys.Tutorial, 1));
+        Play.Do("click MenuController ChangeRound -1", "click MenuController StartCoopGame");
+        RoundWithJumps();
+        Assert.Equal("1", UI.teamBScoreText.text);
+        RoundWithJumps();
+        Assert.Equal("Tie\n\nTeam A: 2\nTeam B: 2", UI.winnerText.text);
+        Assert.Single(Play.Output.ToString().Split('\n'), line => line.Trim() == "Tie");
     }
 }
